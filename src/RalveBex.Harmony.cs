@@ -8,7 +8,6 @@ namespace RalveBex.Harmony {
 	using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 	using Sce.PlayStation.HighLevel.UI;
 	using RalveBex.Framework.UI;
-	using RalveBex.Harmony.States;
 
 
 	public class AppMain {

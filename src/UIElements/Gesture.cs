@@ -10,12 +10,20 @@ using Sce.PlayStation.HighLevel.GameEngine2D;
 
 namespace RalveBex.Framework {
 	public class Gesture {
-		public const int Incomplete = 0;
-		public const int Tap = 1;
-		public const int Hold = 2;
-		public const int Drag = 3;
-		public const int DragComplete = 4;
-		public const int HoldComplete = 5;
+		public enum GestureType {
+			Incomplete,
+			Tap,
+			Hold,
+			Drag,
+			DragComplete,
+			HoldComplete,
+			Press = Tap,
+			Pan = Drag,
+			Cancel = Drag
+		}
+		public const GestureType TouchBegan = GestureType.Incomplete;
+		public const GestureType TouchDrag = GestureType.Drag;
+		public const GestureType TouchRelease = GestureType.Tap;
 		private const float HOLDTIME = 0.5f; //Seconds
 	
 		public bool Expired {
@@ -40,7 +48,7 @@ namespace RalveBex.Framework {
 			get { return this.startPos; }
 		}
 		
-		public int Type {
+		public GestureType Type {
 			get { return type; }
 		}
 		
@@ -51,7 +59,7 @@ namespace RalveBex.Framework {
 		private Vector2 prevPos = new Vector2();
 		private Vector2 deltaPos = new Vector2();
 		
-		private int type = Incomplete;
+		private GestureType type = GestureType.Incomplete;
 		
 		private float holdTime = 0;
 		
@@ -82,19 +90,19 @@ namespace RalveBex.Framework {
 				
 				if(startPos.X != curPos.X || startPos.Y != curPos.Y) {
 					if(Common.DistanceBetweenPoints(startPos, curPos) > 20f)
-						type = Drag; //If moved away from original start position
+						type = GestureType.Drag; //If moved away from original start position
 				}
 				holdTime += dt;
-				if(holdTime > HOLDTIME && type != Drag) {
-					type = Hold;
+				if(holdTime > HOLDTIME && type != GestureType.Drag) {
+					type = GestureType.Hold;
 				}
 			} else {
-				if(type == Incomplete && startPos.X != -1) {
-					type = Tap;
-				} else if(type == Hold) {
-					type = HoldComplete;
-				} else if(type == Drag) {
-					type = DragComplete;
+				if(type == GestureType.Incomplete && startPos.X != -1) {
+					type = GestureType.Tap;
+				} else if(type == GestureType.Hold) {
+					type = GestureType.HoldComplete;
+				} else if(type == GestureType.Drag) {
+					type = GestureType.DragComplete;
 				}
 			}
 		}

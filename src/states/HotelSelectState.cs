@@ -5,8 +5,6 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.Core.Audio;
 
 using RalveBex.Framework;
-using RalveBex.Framework.Components;
-using RalveBex.Framework.Common;
 using RalveBex.Framework.UI;
 
 namespace RalveBex.Harmony

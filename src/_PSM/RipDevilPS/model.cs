@@ -3,12 +3,7 @@ using Sce.PlayStation.Core.Input;
 using System;
 using System.Collections.Generic;
 using RalveBex.Framework;
-using RalveBex.Framework.Audio;
-using RalveBex.Framework.Saving;
-using RalveBex.Framework.Scoring;
 using RalveBex.Framework.UI;
-using RalveBex.RipDevil;
-using RalveBex.RipDevil.Monsters;
 
 namespace RalveBex.Harmony
 {

@@ -9,6 +9,7 @@ using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 
 using RalveBex.Framework;
 using RalveBex.Framework.UI;
+using GestureType = RalveBex.Framework.Gesture.GestureType;
 
 namespace RalveBex.Harmony
 {
@@ -100,6 +101,60 @@ namespace RalveBex.Harmony
 		#endregion
 
 		#region Initialisation
+
+		/// <summary>
+		/// Sets up the layers and the loading screen; the level itself is built by Init
+		/// </summary>
+		public GameplayState(string key, int floors, int roomsPerFloor, int specialRooms, int numInitMonsters, bool isTimed)
+		{
+			this.key = key;
+			this.floors = floors;
+			this.roomsPerFloor = roomsPerFloor;
+			this.specialRooms = specialRooms;
+			this.numInitMonsters = numInitMonsters;
+			this.isTimed = isTimed;
+
+			hotelNd = new Node();
+			monsterNd = new Node();
+			hotelForeNd = new Node();
+			aboveHotelNd = new Node();
+			uiNd = new Node();
+			loadNd = new Node();
+			AddChild(hotelNd);
+			AddChild(monsterNd);
+			AddChild(hotelForeNd);
+			AddChild(aboveHotelNd);
+			AddChild(uiNd);
+			AddChild(loadNd);
+
+			rooms = new List<UiRoom>();
+			monsters = new List<UiMonster>();
+			angryMonsters = new List<UiMonster>();
+			gesture = new Gesture();
+
+			loadNd.AddChild(new Sprite("UI.Loading.Background"));
+			spLoadTxt1 = new Sprite("UI.Loading.Load");
+			spLoadTxt1.CenterSprite();
+			spLoadTxt1.X = Globals.GetInstance().GetHalfScreenWidth();
+			spLoadTxt1.Y = Globals.GetInstance().GetHalfScreenHeight();
+			loadNd.AddChild(spLoadTxt1);
+			spLoadTxt2 = new Sprite("UI.Loading.Ready");
+			spLoadTxt2.CenterSprite();
+			spLoadTxt2.X = spLoadTxt1.X;
+			spLoadTxt2.Y = spLoadTxt1.Y;
+
+			initCycle = true;
+			skipTick = true;
+			fadeInTimer = 2f;
+			hotelSignOffTime = -0.5f;
+			portalTime = 3f;
+			portalFadeTime = 0.5f;
+			DRAG_MAX = 1500f;
+			TIMED_TIME = 180f;
+			showWants = true;
+
+			ScheduleUpdate();
+		}
 
 		/// <summary>
 		/// Initialises the level and all other objects
@@ -346,6 +401,7 @@ namespace RalveBex.Harmony
 
 			this.Camera2D.Center = new Vector2(Globals.GetInstance().GetHalfScreenWidth() + (float)maxLeftX, this.Camera2D.Center.Y);
 			uiNd.Position = new Vector2(Camera2D.Center.X - Globals.GetInstance().GetHalfScreenWidth(), 0);
+			loadNd.Position = uiNd.Position;
 		}
 		#endregion
 

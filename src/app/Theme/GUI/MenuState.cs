@@ -35,6 +35,37 @@ namespace RalveBex.Harmony {
 		private RalveBex.Framework.UI.Button howtoBut;
 		private RalveBex.Framework.UI.Button leaderbrdBut;
 		
+		// Builds the menu and starts its song.
+		public MenuState()
+		{
+			AddChild(new RalveBex.Framework.UI.Sprite("UI.Menu.Background"));
+			
+			playBut = new RalveBex.Framework.UI.Button(this, 330, 300, "UI.Menu.Play");
+			howtoBut = new RalveBex.Framework.UI.Button(this, 330, 200, "UI.Menu.HowTo");
+			leaderbrdBut = new RalveBex.Framework.UI.Button(this, 330, 100, "UI.Menu.Leaderboard");
+			
+			musicBut = new RalveBex.Framework.UI.Button(this, 770, 20, "UI.Pause.Button.Music");
+			float disOffset = (ResourceManager.GetInstance().GetTexture("UI.Disable").Width - ResourceManager.GetInstance().GetTexture("UI.Pause.Button.Music").Width) / 2f;
+			musicDis = new RalveBex.Framework.UI.Sprite("UI.Disable");
+			musicDis.X = musicBut.GetX() - disOffset;
+			musicDis.Y = musicBut.GetY() - disOffset;
+			musicDis.Color.A = (SoundManager.isMusicEnabled ? 0 : 1);
+			AddChild(musicDis);
+			infoBut = new RalveBex.Framework.UI.Button(this, 870, 25, "UI.Buttons.Info");
+			
+			creditsSp = new RalveBex.Framework.UI.Sprite("UI.Back.Credits");
+			creditsSp.Color.A = 0f;
+			AddChild(creditsSp);
+			backButton = new RalveBex.Framework.UI.Button(this, 20, 20, "UI.Leaderboard.Button.Back");
+			backButton.SetAlpha(0);
+			
+			gesture = new Gesture();
+			
+			SoundManager.PlayMusic("Music.Menus", true);
+			
+			ScheduleUpdate();
+		}
+		
 		// Updates us.
 		public override void Update(float dt)
 		{

@@ -135,4 +135,21 @@ namespace RalveBex.Harmony
 		[XmlElement(ElementName="negative")]
 		public bool negative { get{return m_negative;} set{m_negative = value;} }
 	}
+	
+	// Template of a kind of monster: how it behaves and what it may want.
+	public class DmMonster
+	{
+		public string monsterName;
+		public string imageName;
+		public float angerDelay;
+		public float harmonyPeriod;
+		public float minHarmony;
+		public float maxHarmony;
+		public float minWantSwapPeriod;
+		public float maxWantSwapPeriod;
+		public List<string> roomWants;
+		public List<string> monsterWants;
+		public List<string> colourWants;
+		public List<string> decorWants;
+	}
 }

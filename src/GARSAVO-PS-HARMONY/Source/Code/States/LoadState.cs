@@ -3,7 +3,6 @@ using Sce.PlayStation.Core;
 using Sce.PlayStation.Core.Graphics;
 using RalveBex.Framework;
 using RalveBex.Framework.UI;
-using RalveBex.Framework.UI.Components;
 
 namespace RalveBex.Harmony
 {
@@ -20,6 +19,13 @@ namespace RalveBex.Harmony
 		private string loadGroup = "general";
 
 		public List<string> options = new List<string>();
+
+		public LoadState(string loadGroup)
+		{
+			this.loadGroup = loadGroup;
+			ResourceManager.GetInstance().SetLoadGroup(loadGroup, false);
+			ScheduleUpdate();
+		}
 
 		~LoadState()
 		{

@@ -7,7 +7,6 @@ using Sce.PlayStation.Core.Imaging;
 using RalveBex;
 using RalveBex.Framework;
 using RalveBex.Framework.UI;
-using RalveBex.Framework.Techniques;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Sce.PlayStation.HighLevel.GameEngine2D.Base;
 using Sce.PlayStation.HighLevel.UI;
