@@ -74,6 +74,61 @@ public class LeaderboardState : GameState
 	private Label		labelAwait;
 	private AnimSprite 	happySp;
 
+	public LeaderboardState()
+	{
+		AddChild(new Sprite("UI.Leaderboard.Background"));
+		backButton = new Button(this, BUTTONS_X_START, BUTTONS_Y_START, "UI.Leaderboard.Button.Back");
+		
+		smallButton = new Button(this, BUTTONS_X_START, HOTELS_Y_START, "UI.Leaderboard.Button.Small");
+		mediumButton = new Button(this, BUTTONS_X_START, HOTELS_Y_START - HOTELS_Y_OFFSET, "UI.Leaderboard.Button.Medium");
+		largeButton = new Button(this, BUTTONS_X_START, HOTELS_Y_START - HOTELS_Y_OFFSET * 2, "UI.Leaderboard.Button.Large");
+		smallSel = AddSel("UI.Leaderboard.Button.Small.Sel", smallButton);
+		mediumSel = AddSel("UI.Leaderboard.Button.Medium.Sel", mediumButton);
+		largeSel = AddSel("UI.Leaderboard.Button.Large.Sel", largeButton);
+		
+		labelNums = new Label[10];
+		labelUsers = new Label[10];
+		labelScores = new Label[10];
+		for(int i=0; i<10; ++i)
+		{
+			float y = LABELS_Y_START - LABELS_Y_OFFSET * i;
+			labelNums[i] = AddLabel("" + (i + 1), LABELS_X_START, y, ResourceManager.GetInstance().GetDefaultFontmap(32));
+			labelUsers[i] = AddLabel("-", USERS_X_START, y, ResourceManager.GetInstance().GetDefaultFontmap(22));
+			labelScores[i] = AddLabel("-", SCORES_X_START, y, ResourceManager.GetInstance().GetDefaultFontmap(32));
+		}
+		
+		labelAwait = AddLabel("Please wait...", AWAIT_X_START, AWAIT_Y_START, ResourceManager.GetInstance().GetDefaultFontmap(32));
+		labelAwait.Color.A = 0.0f;
+		happySp = new AnimSprite("Monsters.Fishosaurus.Happy", 4);
+		happySp.InitAnim("all", 4, 0.2f);
+		happySp.X = AWAIT_X_START + 100;
+		happySp.Y = AWAIT_Y_START - 150;
+		happySp.Color.A = 0.0f;
+		AddChild(happySp);
+		
+		// The small hotel's scores are shown first.
+		curKey = "small";
+		smallButton.Enabled = false;
+		smallSel.Color.A = 1.0f;
+		UpdateScores();
+		fadeIn = true;
+		
+		gesture = new Gesture();
+		
+		ScheduleUpdate();
+	}
+	
+	// The selected look of a hotel's button, over it and hidden.
+	private Sprite AddSel(string texture, Button button)
+	{
+		Sprite sel = new Sprite(texture);
+		sel.X = button.GetX();
+		sel.Y = button.GetY();
+		sel.Color.A = 0.0f;
+		AddChild(sel);
+		return sel;
+	}
+	
 	private void UpdateScores()
 	{
 		for(int i=0; i<10; ++i)

@@ -80,6 +80,69 @@ namespace RalveBex.Harmony
 
 
 
+		public GameOverState ()
+		{
+			AddChild (new RalveBex.Framework.UI.Sprite ("UI.GameOver.Background"));
+
+			statsSps = new List<RalveBex.Framework.UI.Sprite> ();
+			statsLabels = new List<Label> ();
+
+			RalveBex.Framework.UI.Sprite stopwatch = new RalveBex.Framework.UI.Sprite ("UI.Score.Stopwatch");
+			stopwatch.X = STATS_X_HUDSTART;
+			stopwatch.Y = STATS_Y_HUDSTART;
+			AddChild (stopwatch);
+			statsSps.Add (stopwatch);
+
+			RalveBex.Framework.UI.Sprite coinBag = new RalveBex.Framework.UI.Sprite ("UI.Score.CoinBag");
+			coinBag.X = STATS_X_HUDSTART;
+			coinBag.Y = STATS_Y_HUDSTART - STATS_Y_OFFSET;
+			AddChild (coinBag);
+			statsSps.Add (coinBag);
+
+			labelTimeTaken = AddLabel ("00:00.000", STATS_X_START, STATS_Y_START, Framework.ResourceManager.GetInstance ().GetMenuFontmap (60));
+			labelCoins = AddLabel ("0", STATS_X_START, STATS_Y_START - STATS_Y_OFFSET, Framework.ResourceManager.GetInstance ().GetMenuFontmap (60));
+			statsLabels.Add (labelTimeTaken);
+			statsLabels.Add (labelCoins);
+
+			// The XP bar starts at the player's XP before this game; Update adds the coins to it.
+			curXp = StatsManager.Instance.XP;
+			int rank = StatsManager.Instance.GetRank (curXp);
+			prevLevelXp = rank == 0 ? StatsManager.RANK0 : StatsManager.Instance.GetXPForNextRank (rank - 1);
+			nextLevelXp = StatsManager.Instance.GetXPForNextRank (rank);
+			maxOnly = nextLevelXp < 0;
+
+			xpBarSp = new RalveBex.Framework.UI.Sprite ("UI.XP.Bar");
+			xpBarSp.X = Globals.GetInstance ().GetHalfScreenWidth () - BACKGROUND_ADJUST - xpBarSp.TextureInfo.Texture.Width / 2f;
+			xpBarSp.Y = XPBAR_Y;
+			if (!maxOnly) {
+				xpBarSp.SetSourceWidth (xpBarSp.TextureInfo.Texture.Width * (((float)(curXp - prevLevelXp)) / (float)(nextLevelXp - prevLevelXp)));
+			}
+			AddChild (xpBarSp);
+
+			xpFrameSp = new RalveBex.Framework.UI.Sprite ("UI.XP.Frame");
+			xpFrameSp.X = xpBarSp.X;
+			xpFrameSp.Y = XPBAR_Y;
+			AddChild (xpFrameSp);
+
+			xpNextLevel = AddLabel ("", xpBarSp.X, XPBAR_NEXT_Y, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
+
+			unlockLabel = AddLabel ("  Congratulations!\nYou have unlocked:\n\n", xpBarSp.X, UNLOCKS_Y_START, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
+			unlockLabel.Color.A = 0;
+			highscoreLabel = AddLabel ("" + StatsManager.Instance.Coins, xpBarSp.X, 141, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
+			highscoreLabel.Color.A = 0;
+
+			unlockItemNames = new List<Label> ();
+			unlockItemImgs = new List<RalveBex.Framework.UI.Sprite> ();
+			currUnlock = -1;
+
+			continueBut = new RalveBex.Framework.UI.Button (this, Globals.GetInstance ().GetHalfScreenWidth () - BACKGROUND_ADJUST - 150, 30, "UI.Menu.Continue");
+			continueBut.Enabled = false;
+
+			gesture = new RalveBex.Framework.Gesture ();
+
+			ScheduleUpdate ();
+		}
+
 		public override void Update (float dt)
 		{
 			if (!commitTick) {

@@ -24,6 +24,27 @@ namespace RalveBex.Harmony
 		private Button largeButton;
 		private Button backButton;
 		
+		public HotelSelectState()
+		{
+			AddChild(new Sprite("UI.Hotel.Background"));
+
+			smallButton = new Button(this, BUTTONS_X_START, BUTTONS_Y_START, "UI.Hotel.Button.Small");
+			mediumButton = CreateHotelButton(HotelManager.MH_HT_MEDIUM, "UI.Hotel.Button.Medium", BUTTONS_Y_START - BUTTONS_Y_OFFSET);
+			largeButton = CreateHotelButton(HotelManager.MH_HT_LARGE, "UI.Hotel.Button.Large", BUTTONS_Y_START - BUTTONS_Y_OFFSET * 2);
+			backButton = new Button(this, BUTTONS_X_START, BUTTONS_BACK_Y_START, "UI.Leaderboard.Button.Back");
+
+			ScheduleUpdate();
+		}
+
+		// A locked hotel shows its locked picture, and a tap on it does nothing.
+		private Button CreateHotelButton(string key, string texture, float y)
+		{
+			bool unlocked = SaveManager.IsHotelUnlocked(key);
+			Button button = new Button(this, BUTTONS_X_START, y, unlocked ? texture : texture + ".Locked");
+			button.Enabled = unlocked;
+			return button;
+		}
+
 		public override void Update(float dt)
 		{
 			List<TouchData> data = Touch.GetData(0);

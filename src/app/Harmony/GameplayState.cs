@@ -149,7 +149,7 @@ namespace RalveBex.Harmony
 			hotelSignOffTime = -0.5f;
 			portalTime = 3f;
 			portalFadeTime = 0.5f;
-			DRAG_MAX = 1500f;
+			DRAG_MAX = 1000f;
 			TIMED_TIME = 180f;
 			showWants = true;
 

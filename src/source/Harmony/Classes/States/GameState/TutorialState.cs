@@ -169,6 +169,50 @@ namespace RalveBex.Harmony
 
 		#region Initialisation Methods
 
+		public TutorialState()
+		{
+			tex = new Sce.PlayStation.Core.Graphics.Texture2D("/Application/Resources/Art/UI/TutorialOverlays.png", false);
+
+			hotelNd = new Node();
+			monsterNd = new Node();
+			hotelForeNd = new Node();
+			aboveHotelNd = new Node();
+			uiNd = new Node();
+			loadNd = new Node();
+			AddChild(hotelNd);
+			AddChild(monsterNd);
+			AddChild(hotelForeNd);
+			AddChild(aboveHotelNd);
+			AddChild(uiNd);
+			AddChild(loadNd);
+
+			rooms = new List<UiRoom>();
+			gesture = new Gesture();
+
+			loadNd.AddChild(new Sprite("UI.Loading.Background"));
+			spLoadTxt1 = new Sprite("UI.Loading.Load");
+			spLoadTxt1.CenterSprite();
+			spLoadTxt1.X = Globals.GetInstance().GetHalfScreenWidth();
+			spLoadTxt1.Y = Globals.GetInstance().GetHalfScreenHeight();
+			loadNd.AddChild(spLoadTxt1);
+			spLoadTxt2 = new Sprite("UI.Loading.Ready");
+			spLoadTxt2.CenterSprite();
+			spLoadTxt2.X = spLoadTxt1.X;
+			spLoadTxt2.Y = spLoadTxt1.Y;
+
+			initCycle = true;
+			skipTick = true;
+			fadeInTimer = 2.0f;
+			hotelSignOffTime = -0.5f;
+			portalTime = 3.0f;
+			portalFadeTime = 0.5f;
+			DRAG_MAX = 1000.0f;
+			HARMONY_DOWN_TIME = 10.0f;
+			UpdatedDragSpeeds();
+
+			ScheduleUpdate();
+		}
+
 		public void Init()
 		{
 			RoomSafe.GetInstance();
@@ -563,6 +607,7 @@ namespace RalveBex.Harmony
 			uiNd.Position = new Vector2(
 				Camera2D.Center.X - Globals.GetInstance().GetHalfScreenWidth(),
 				0);
+			loadNd.Position = uiNd.Position;
 			
 		}
 
