@@ -49,23 +49,25 @@ public class UiMonster
 	Node aboveHotelNd;
 	List<UiCoin> coins = new List<UiCoin>();
 	MH_MOOD shownMood = MH_MOOD.HAPPY;
+	Vector2 portal;
 	Vector2 spawnTarget;
 	bool spawning;
 	bool carried;
 	float walkDir = 1f;
 
 	public UiMonster(string imageName, Monster m, Node aboveHotelNd)
-		: this(imageName, aboveHotelNd)
+		: this(imageName, aboveHotelNd, new Vector2(GameplayState.PORTAL_X, GameplayState.PORTAL_Y))
 	{
 		dm = m;
 		wantsDlg = new WantsDialog(this);
 		AddWantsNode(wantsDlg.GetNode());
 	}
 
-	protected UiMonster(string imageName, Node aboveHotelNd)
+	protected UiMonster(string imageName, Node aboveHotelNd, Vector2 portal)
 	{
 		this.imageName = imageName;
 		this.aboveHotelNd = aboveHotelNd;
+		this.portal = portal;
 
 		sp = new AnimSprite(MoodTexture(MH_MOOD.HAPPY), FRAMES);
 		sp.InitAnim("all", FRAMES, ANIM_TIME);
@@ -152,7 +154,7 @@ public class UiMonster
 	public void Spawn()
 	{
 		spawnTarget = container.Position;
-		container.Position = new Vector2(GameplayState.PORTAL_X, GameplayState.PORTAL_Y);
+		container.Position = portal;
 		spawning = true;
 	}
 

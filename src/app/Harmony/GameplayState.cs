@@ -114,34 +114,12 @@ namespace RalveBex.Harmony
 			this.numInitMonsters = numInitMonsters;
 			this.isTimed = isTimed;
 
-			hotelNd = new Node();
-			monsterNd = new Node();
-			hotelForeNd = new Node();
-			aboveHotelNd = new Node();
-			uiNd = new Node();
-			loadNd = new Node();
-			AddChild(hotelNd);
-			AddChild(monsterNd);
-			AddChild(hotelForeNd);
-			AddChild(aboveHotelNd);
-			AddChild(uiNd);
-			AddChild(loadNd);
+			AddLayers(this, out hotelNd, out monsterNd, out hotelForeNd, out aboveHotelNd, out uiNd, out loadNd, out spLoadTxt1, out spLoadTxt2);
 
 			rooms = new List<UiRoom>();
 			monsters = new List<UiMonster>();
 			angryMonsters = new List<UiMonster>();
 			gesture = new Gesture();
-
-			loadNd.AddChild(new Sprite("UI.Loading.Background"));
-			spLoadTxt1 = new Sprite("UI.Loading.Load");
-			spLoadTxt1.CenterSprite();
-			spLoadTxt1.X = Globals.GetInstance().GetHalfScreenWidth();
-			spLoadTxt1.Y = Globals.GetInstance().GetHalfScreenHeight();
-			loadNd.AddChild(spLoadTxt1);
-			spLoadTxt2 = new Sprite("UI.Loading.Ready");
-			spLoadTxt2.CenterSprite();
-			spLoadTxt2.X = spLoadTxt1.X;
-			spLoadTxt2.Y = spLoadTxt1.Y;
 
 			initCycle = true;
 			skipTick = true;
@@ -154,6 +132,37 @@ namespace RalveBex.Harmony
 			showWants = true;
 
 			ScheduleUpdate();
+		}
+
+		/// <summary>
+		/// Adds a hotel scene's layers in drawing order; the last, the loading layer, shows the loading text
+		/// (spLoadTxt1) until Update swaps in the ready text (spLoadTxt2)
+		/// </summary>
+		internal static void AddLayers(Scene scene, out Node hotelNd, out Node monsterNd, out Node hotelForeNd, out Node aboveHotelNd, out Node uiNd, out Node loadNd, out Sprite spLoadTxt1, out Sprite spLoadTxt2)
+		{
+			hotelNd = new Node();
+			monsterNd = new Node();
+			hotelForeNd = new Node();
+			aboveHotelNd = new Node();
+			uiNd = new Node();
+			loadNd = new Node();
+			scene.AddChild(hotelNd);
+			scene.AddChild(monsterNd);
+			scene.AddChild(hotelForeNd);
+			scene.AddChild(aboveHotelNd);
+			scene.AddChild(uiNd);
+			scene.AddChild(loadNd);
+
+			loadNd.AddChild(new Sprite("UI.Loading.Background"));
+			spLoadTxt1 = new Sprite("UI.Loading.Load");
+			spLoadTxt1.CenterSprite();
+			spLoadTxt1.X = Globals.GetInstance().GetHalfScreenWidth();
+			spLoadTxt1.Y = Globals.GetInstance().GetHalfScreenHeight();
+			loadNd.AddChild(spLoadTxt1);
+			spLoadTxt2 = new Sprite("UI.Loading.Ready");
+			spLoadTxt2.CenterSprite();
+			spLoadTxt2.X = spLoadTxt1.X;
+			spLoadTxt2.Y = spLoadTxt1.Y;
 		}
 
 		/// <summary>

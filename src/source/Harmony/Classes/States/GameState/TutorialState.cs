@@ -173,32 +173,10 @@ namespace RalveBex.Harmony
 		{
 			tex = new Sce.PlayStation.Core.Graphics.Texture2D("/Application/Resources/Art/UI/TutorialOverlays.png", false);
 
-			hotelNd = new Node();
-			monsterNd = new Node();
-			hotelForeNd = new Node();
-			aboveHotelNd = new Node();
-			uiNd = new Node();
-			loadNd = new Node();
-			AddChild(hotelNd);
-			AddChild(monsterNd);
-			AddChild(hotelForeNd);
-			AddChild(aboveHotelNd);
-			AddChild(uiNd);
-			AddChild(loadNd);
+			GameplayState.AddLayers(this, out hotelNd, out monsterNd, out hotelForeNd, out aboveHotelNd, out uiNd, out loadNd, out spLoadTxt1, out spLoadTxt2);
 
 			rooms = new List<UiRoom>();
 			gesture = new Gesture();
-
-			loadNd.AddChild(new Sprite("UI.Loading.Background"));
-			spLoadTxt1 = new Sprite("UI.Loading.Load");
-			spLoadTxt1.CenterSprite();
-			spLoadTxt1.X = Globals.GetInstance().GetHalfScreenWidth();
-			spLoadTxt1.Y = Globals.GetInstance().GetHalfScreenHeight();
-			loadNd.AddChild(spLoadTxt1);
-			spLoadTxt2 = new Sprite("UI.Loading.Ready");
-			spLoadTxt2.CenterSprite();
-			spLoadTxt2.X = spLoadTxt1.X;
-			spLoadTxt2.Y = spLoadTxt1.Y;
 
 			initCycle = true;
 			skipTick = true;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Sce.PlayStation.Core;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 
 namespace RalveBex.Harmony
@@ -21,7 +22,7 @@ namespace RalveBex.Harmony
 		private int score;
 
 		public TutorialMonster(string imageName, Node aboveHotelNd)
-			: base(imageName, aboveHotelNd)
+			: base(imageName, aboveHotelNd, new Vector2(TutorialState.PORTAL_X, TutorialState.PORTAL_Y))
 		{
 			wantsDlg = new TutorialWantsDialog(this);
 			AddWantsNode(wantsDlg.GetNode());
