@@ -348,8 +348,10 @@ namespace Sce.PlayStation.HighLevel.GameEngine2D
 			CurrentScene = scene;
 		}
 
+		// The scene left behind stops its updates.
 		public void ReplaceScene(Scene scene)
 		{
+			scheduled.RemoveAll(node => node.Root() == CurrentScene);
 			CurrentScene = scene;
 		}
 

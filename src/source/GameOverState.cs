@@ -128,7 +128,7 @@ namespace RalveBex.Harmony
 
 			unlockLabel = AddLabel ("  Congratulations!\nYou have unlocked:\n\n", xpBarSp.X, UNLOCKS_Y_START, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
 			unlockLabel.Color.A = 0;
-			highscoreLabel = AddLabel ("" + StatsManager.Instance.Coins, xpBarSp.X, 141, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
+			highscoreLabel = AddLabel ("" + StatsManager.Instance.Coins, Framework.Common.Width / 2f - BACKGROUND_ADJUST, 141, Framework.ResourceManager.GetInstance ().GetScoreFontmap (32));
 			highscoreLabel.Color.A = 0;
 
 			unlockItemNames = new List<Label> ();
