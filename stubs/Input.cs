@@ -85,9 +85,10 @@ namespace Sce.PlayStation.Core.Environment
 			for (int i = 1; i < words.Length; i++)
 			{
 				if (!float.TryParse(words[i], NumberStyles.Float, CultureInfo.InvariantCulture, out numbers[i - 1]))
+				{
 					numbers = null;
-				if (numbers == null)
 					break;
+				}
 			}
 
 			if (words[0] == "screen" && numbers != null && numbers.Length == 0)

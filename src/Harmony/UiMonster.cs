@@ -254,9 +254,7 @@ public class UiMonster
 		sp.UpdateAnim(dt);
 		if (spawning)
 		{
-			float dx = spawnTarget.X - X;
-			float dy = spawnTarget.Y - Y;
-			float dist = (float)Math.Sqrt(dx * dx + dy * dy);
+			float dist = Common.DistanceBetweenPoints(container.Position, spawnTarget);
 			if (dist <= SPAWN_SPEED * dt)
 			{
 				container.Position = spawnTarget;
@@ -264,7 +262,8 @@ public class UiMonster
 			}
 			else
 			{
-				container.Position = new Vector2(X + dx / dist * SPAWN_SPEED * dt, Y + dy / dist * SPAWN_SPEED * dt);
+				float step = SPAWN_SPEED * dt / dist;
+				container.Position = new Vector2(X + (spawnTarget.X - X) * step, Y + (spawnTarget.Y - Y) * step);
 			}
 		}
 		else if (!carried)
