@@ -70,7 +70,7 @@ namespace RalveBex.Harmony
 		public void ProcessUnlocks()
 		{
 			int rank = this.GetRank();
-			for(int i = 0; i < rank; i++)
+			for(int i = 0; i <= rank; i++)
 			{
 				this.PerformUnlockForRank(i);
 			}

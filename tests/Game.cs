@@ -93,11 +93,12 @@ namespace MonsterHotel.Tests
 		}
 
 		/// <summary>
-		/// The screen now. A second screen, a frame later, marks where this one ends.
+		/// The screen now. A second screen, a frame later, marks where this one ends; each is followed by
+		/// one frame of the given command.
 		/// </summary>
-		public Screen Screen()
+		public Screen Screen(string frame = "wait 1")
 		{
-			Send("screen\nwait 1\nscreen\nwait 1");
+			Send("screen\n" + frame + "\nscreen\n" + frame);
 			Screen screen = null;
 			while (true)
 			{

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Xunit;
 
@@ -56,6 +57,30 @@ namespace MonsterHotel.Tests
 				game.Tap(game.Screen().Sprite("ButtonLeaderboard"));
 				game.Wait(20);
 				Assert.Equal("" + coins, LeaderboardTests.Column(game.Screen(), 600)[0]);
+			}
+		}
+
+		[Fact]
+		public void AnUnlockWithoutAHighScoreIsShownAsAnUnlockAlone()
+		{
+			List<string> save = new List<string> { "xp:9999" };
+			for (int i = 0; i < 10; i++)
+			{
+				save.Add("ld.small.name." + i + ":Best");
+				save.Add("ld.small.score." + i + ":99999");
+			}
+			using (Game game = GameplayTests.PlaySmallHotel(save.ToArray()))
+			{
+				GameplayTests.ScrollToTheHotel(game);
+				GameplayTests.SatisfyAMonster(game);
+				Assert.True(GameplayTests.WaitFor(game, 600, screen => screen.State == "GameOverState"));
+				game.Wait(630);
+				game.Tap(game.Screen().Sprite("ButtonContinue"));
+				game.Wait(130);
+				Screen unlock = game.Screen();
+				Assert.Contains("The Bar", unlock.Labels());
+				Assert.Contains(unlock.Labels(), text => text.Contains("You have unlocked:"));
+				Assert.DoesNotContain(unlock.Labels(), text => text.Contains("high score"));
 			}
 		}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using Xunit;
 
@@ -51,6 +52,26 @@ namespace MonsterHotel.Tests
 				int before = Score(SatisfyAMonster(game));
 				game.Wait(90);
 				Assert.True(Score(game.Screen()) > before);
+			}
+		}
+
+		[Fact]
+		public void AMonsterThatIsNotHappyIsHeldAboveTheHotel()
+		{
+			using (Game game = PlaySmallHotel())
+			{
+				ScrollToTheHotel(game);
+				Drawn monster = null;
+				Assert.True(WaitFor(game, 20, screen => (monster = screen.Sprites("Art/Monsters/").FirstOrDefault(m => !m.Name.EndsWith("Happy.png") && m.CenterX > 10 && m.CenterX < 950)) != null));
+				game.Send(string.Format(CultureInfo.InvariantCulture, "drag {0} {1} 480 300 20", monster.CenterX, monster.CenterY));
+				// Two frames in a row, the finger still down.
+				for (int frame = 0; frame < 2; frame++)
+				{
+					Screen held = game.Screen("touch 480 300 1");
+					Drawn dragged = held.Sprites("Art/Monsters/").OrderBy(m => Math.Abs(m.CenterX - 480) + Math.Abs(m.CenterY - 300)).First();
+					Assert.True(held.Items.IndexOf(dragged) > held.Items.FindLastIndex(i => i.Name.Contains("wall_brick")));
+					game.Send("touch 480 300 1");
+				}
 			}
 		}
 

@@ -1,4 +1,6 @@
 using System.Collections.Generic;
+using System.Threading;
+using System.Threading.Tasks;
 using RalveBex.Framework;
 using RalveBex.Harmony;
 using Sce.PlayStation.Core;
@@ -6,6 +8,7 @@ using Sce.PlayStation.Core.Input;
 using Sce.PlayStation.HighLevel.GameEngine2D;
 using Xunit;
 using Button = RalveBex.Framework.UI.Button;
+using SpriteT = RalveBex.Framework.UI.SpriteT;
 
 namespace MonsterHotel.Tests
 {
@@ -39,6 +42,76 @@ namespace MonsterHotel.Tests
 			Assert.True(Clicks(button, Finger(150, 120), Finger(150, 120), Finger(150, 120), None()));
 			Assert.False(Clicks(button, Finger(150, 120), Finger(150, 120), Finger(150, 120), Finger(300, 400)));
 			Assert.False(Clicks(button, Finger(50, 50), None()));
+
+			// Held, then no gesture at all: no click.
+			Assert.False(Clicks(button, Finger(150, 120), Finger(150, 120), Finger(150, 120), null));
+
+			// The pressed image shows only while held.
+			Button pressable = new Button(new Node(), 100, 100, 300, 80, "UI.Menu.Play", "UI.Menu.HowTo");
+			pressable.Show();
+			Assert.Equal(0f, ((SpriteUV)pressable.Children[1]).Color.A);
+		}
+
+		[Fact]
+		public void ATiledSpriteCountsItsRowsFromItsNewTexture()
+		{
+			SpriteT sprite = new SpriteT("UI.Alerts.Tileset", 2, 1);
+			sprite.ChangeTexture("UI.Wants.Tileset", 1, 2, false);
+			sprite.SetTile(0, 0);
+			Assert.Equal(1, sprite.TileIndex2D.Y);
+		}
+
+		[Fact]
+		public void ASecondLoadGroupLoadsAndUnloadsItsOwnItems()
+		{
+			ResourceManager resources = ResourceManager.GetInstance();
+			resources.AddTexture("second", "Resources/Art/dotBlk", "Second.Texture");
+			resources.AddMusic("second", "Resources/Sound/InGame", "Second.Music");
+			resources.AddSound("second", "Resources/Sound/AngryCrowd", "Second.Sound");
+			Assert.True(Task.Run(() => resources.LoadGameResources("second", false)).Wait(10000));
+			Assert.NotNull(resources.GetTexture("Second.Texture"));
+			Assert.NotNull(resources.GetSong("Second.Music"));
+			Assert.NotNull(resources.GetSfx("Second.Sound"));
+
+			// A group only partly loaded unloads what it loaded.
+			resources.AddTexture("third", "Resources/Art/dotBlk", "Third.Loaded");
+			resources.AddTexture("third", "Resources/Art/dotBlk", "Third.NotLoaded");
+			resources.SetLoadGroup("third", false);
+			resources.LoadNextTexture("third");
+			resources.UnloadGameResources("third");
+			Assert.Null(resources.GetTexture("Third.Loaded"));
+			Assert.NotNull(resources.GetTexture("Second.Texture"));
+		}
+
+		[Fact]
+		public void MusicPlaysAgainOnceAllSoundIsDisposed()
+		{
+			SoundManager.PlayMusic("Music.Menus", true);
+			SoundManager.DisposeAll();
+			Assert.False(SoundManager.IsPlaying("Music.Menus"));
+			SoundManager.PlayMusic("Music.Menus", true);
+			Assert.True(SoundManager.IsPlaying("Music.Menus"));
+			SoundManager.StopLoopedMusic();
+		}
+
+		[Fact]
+		public void EachRankUpToThePlayersUnlocksItsPrize()
+		{
+			StatsManager.Instance.XP = StatsManager.RANK4;
+			StatsManager.Instance.ProcessUnlocks();
+			Assert.True(SaveManager.IsHotelUnlocked("medium"));
+		}
+
+		[Fact]
+		public void SavesAskedForWhileOneIsWrittenAreAllWritten()
+		{
+			SaveManager save = SaveManager.Instance;
+			for (int i = 0; i < 2000; i++)
+			{
+				save.AddAttr("saved." + i, "" + i);
+				save.SaveData();
+			}
+			Assert.True(SpinWait.SpinUntil(() => !save.IsSaving && Game.Save().Contains("saved.1999:1999"), 10000));
 		}
 
 		[Fact]
@@ -133,7 +206,10 @@ namespace MonsterHotel.Tests
 			bool clicked = false;
 			foreach (List<TouchData> touches in frames)
 			{
-				gesture.UpdateGesture(0.3f, touches);
+				if (touches == null)
+					gesture = null;
+				else
+					gesture.UpdateGesture(0.3f, touches);
 				button.Update(ref gesture);
 				clicked |= button.IsClicked();
 			}

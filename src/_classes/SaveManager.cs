@@ -67,6 +67,7 @@ namespace RalveBex.Harmony
         Thread tr = null;
         string trLock = "Lock";
         static bool saving = false;
+        bool saveAgain = false;
 
         public bool IsSaving
         {
@@ -95,6 +96,7 @@ namespace RalveBex.Harmony
             {
                 lock (trLock)
                 {
+                    saveAgain = true;
                     Monitor.Pulse(trLock);
                 }
             }
@@ -125,7 +127,9 @@ namespace RalveBex.Harmony
             saving = false;
                 lock (trLock)
                 {
-                    Monitor.Wait(trLock);
+                    while (!saveAgain)
+                        Monitor.Wait(trLock);
+                    saveAgain = false;
                 }
                 saving = true;
             }
@@ -157,6 +161,7 @@ namespace RalveBex.Harmony
         string DataToString()
         {
             StringBuilder build = new StringBuilder();
+            lock (attrs)
             foreach (KeyValuePair<string, string> kvp in attrs)
             {
                 if (kvp.Key != null)
@@ -215,10 +220,13 @@ namespace RalveBex.Harmony
 
         public void AddAttr(string name, string val)
         {
-            if (attrs.ContainsKey(name))
-                attrs[name] = val;
-            else
-                attrs.Add(name, val);
+            lock (attrs)
+            {
+                if (attrs.ContainsKey(name))
+                    attrs[name] = val;
+                else
+                    attrs.Add(name, val);
+            }
         }
 
         public string GetAttr(string name)

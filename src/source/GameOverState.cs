@@ -351,7 +351,7 @@ namespace RalveBex.Harmony
 							AddChild (img);
 							unlockItemImgs.Add (img);
 						}
-						if (currUnlock == unlockItemNames.Count - 2) {
+						if (addHighScore && currUnlock == unlockItemNames.Count - 2) {
 							unlockLabel.Text = "  Congratulations!\nYou got a high score!\n\n";
 						}
 						if (addHighScore && currUnlock == unlockItemNames.Count - 2) {

@@ -75,6 +75,9 @@ namespace RalveBex.Framework.UI {
 		}
 		
 		public void ChangeTexture(string textureName, int xTiles, int yTiles, bool keepTile) {
+			this.xTiles = xTiles;
+			this.yTiles = yTiles;
+
 			this.TextureInfo = new TextureInfo(ResourceManager.GetInstance().GetTexture(textureName), new Vector2i(xTiles, yTiles) );
 			// SpriteTile General: "Sets the size of the sprite, sourced from UVs and the TextureInfo.TextureSize"
 			this.Quad.S = this.TextureInfo.TextureSizef;

@@ -237,15 +237,16 @@ namespace RalveBex.Framework {
 				return;
 			}
 			// Quick if first to safely pass
-			if(loadedTexs.Count < group.Count) {
+			int loaded = GetTexturesLoaded(loadGroupName);
+			if(loaded < group.Count) {
 				// Get the uri and upload into a texture
-				string uri = "/Application/"+group[loadedTexs.Count].uri+".png";
+				string uri = "/Application/"+group[loaded].uri+".png";
 				if(File.Exists(uri)) {
-					loadedTexs.Add(group[loadedTexs.Count].reference, new Texture2D(uri, false));
+					loadedTexs.Add(group[loaded].reference, new Texture2D(uri, false));
 					if(debug)
 						Console.WriteLine("DEBUG: Loaded texture '"+uri+"' successfully.");
 				} else {
-					loadedTexs.Add(group[loadedTexs.Count].reference, null);
+					loadedTexs.Add(group[loaded].reference, null);
 					Console.WriteLine("ERROR: Unable to locate texture file '"+uri+"'.");
 				}
 			}
@@ -263,15 +264,16 @@ namespace RalveBex.Framework {
 				return;
 			}
 			// Quick if first to safely pass
-			if(loadedBgm.Count < group.Count) {
+			int loaded = GetMusicLoaded(loadGroupName);
+			if(loaded < group.Count) {
 				// Get the uri and load the song
-				string uri = "/Application/"+group[loadedBgm.Count].uri+".mp3";
+				string uri = "/Application/"+group[loaded].uri+".mp3";
 				if(File.Exists(uri)) {
-					loadedBgm.Add(group[loadedBgm.Count].reference, new Bgm(uri));
+					loadedBgm.Add(group[loaded].reference, new Bgm(uri));
 					if(debug)
 						Console.WriteLine("DEBUG: Loaded music '"+uri+"' successfully.");
 				} else {
-					loadedBgm.Add(group[loadedBgm.Count].reference, null);
+					loadedBgm.Add(group[loaded].reference, null);
 					Console.WriteLine("ERROR: Unable to locate music file '"+uri+"'.");
 				}
 			}
@@ -289,16 +291,17 @@ namespace RalveBex.Framework {
 				return;
 			}
 			// Quick if first to safely pass
-			if(loadedSfx.Count < group.Count) {
+			int loaded = GetSoundsLoaded(loadGroupName);
+			if(loaded < group.Count) {
 				// Get the uri and load the sound
-				string uri = "/Application/"+group[loadedSfx.Count].uri+".wav";
+				string uri = "/Application/"+group[loaded].uri+".wav";
 				if(File.Exists(uri)) {
 					Sound sfxTemp = new Sound(uri);
-					loadedSfx.Add(group[loadedSfx.Count].reference, sfxTemp);
+					loadedSfx.Add(group[loaded].reference, sfxTemp);
 					if(debug)
 						Console.WriteLine("DEBUG: Loaded sound '"+uri+"' successfully.");
 				} else {
-					loadedSfx.Add(group[loadedSfx.Count].reference, null);
+					loadedSfx.Add(group[loaded].reference, null);
 					Console.WriteLine("ERROR: Unable to locate sound file '"+uri+"'.");
 				}
 			}
@@ -374,7 +377,7 @@ namespace RalveBex.Framework {
 			List<ResourcePair> temp = null;
 			if(texLoadingGroups.TryGetValue(loadGroupName, out temp)) {
 				if(temp != null) {
-					if(temp.Count == loadedTexs.Count) {
+					if(temp.Count == GetTexturesLoaded(loadGroupName)) {
 						return true;
 					} else {
 						return false;
@@ -403,7 +406,7 @@ namespace RalveBex.Framework {
 			List<ResourcePair> temp = null;
 			if(bgmLoadingGroups.TryGetValue(loadGroupName, out temp)) {
 				if(temp != null) {
-					if(temp.Count == loadedBgm.Count) {
+					if(temp.Count == GetMusicLoaded(loadGroupName)) {
 						return true;
 					} else {
 						return false;
@@ -432,7 +435,7 @@ namespace RalveBex.Framework {
 			List<ResourcePair> temp = null;
 			if(sfxLoadingGroups.TryGetValue(loadGroupName, out temp)) {
 				if(temp != null) {
-					if(temp.Count == loadedSfx.Count) {
+					if(temp.Count == GetSoundsLoaded(loadGroupName)) {
 						return true;
 					} else {
 						return false;
@@ -481,7 +484,7 @@ namespace RalveBex.Framework {
 			
 			if(loadedTexs != null) {
 				// Dispose all of the images we loaded
-				foreach(string k in loadedTexs.Keys) {
+				foreach(string k in new List<string>(loadedTexs.Keys)) {
 					if(loadedTexs[k] != null) {
 					  	loadedTexs[k].Dispose();
 						loadedTexs[k]=null;
@@ -492,7 +495,7 @@ namespace RalveBex.Framework {
 			
 			if(loadedBgm != null) {
 				// Dispose all of the songs we loaded
-				foreach(string k in loadedBgm.Keys) {
+				foreach(string k in new List<string>(loadedBgm.Keys)) {
 					if(loadedBgm[k] != null) {
 						loadedBgm[k].Dispose();
 						loadedBgm[k]=null;
@@ -503,7 +506,7 @@ namespace RalveBex.Framework {
 			
 			if(loadedSfx != null) {
 				// Dispose all of the sounds we loaded
-				foreach(string k in loadedSfx.Keys) {
+				foreach(string k in new List<string>(loadedSfx.Keys)) {
 					if(loadedSfx[k] != null) {
 					  	loadedSfx[k].Dispose();
 						loadedSfx[k]=null;
@@ -525,8 +528,9 @@ namespace RalveBex.Framework {
 			if(loadedTexs != null) {
 				if(texLoadingGroups[loadGroup] != null) {
 					foreach(ResourcePair rp in texLoadingGroups[loadGroup]) {
-						if(loadedTexs[rp.reference] != null) {
-						  	loadedTexs[rp.reference].Dispose();
+						if(loadedTexs.ContainsKey(rp.reference)) {
+							if(loadedTexs[rp.reference] != null)
+							  	loadedTexs[rp.reference].Dispose();
 							loadedTexs[rp.reference]=null;
 							loadedTexs.Remove(rp.reference);
 						}
@@ -537,8 +541,9 @@ namespace RalveBex.Framework {
 			if(loadedBgm != null) {
 				if(bgmLoadingGroups[loadGroup] != null) {
 					foreach(ResourcePair rp in bgmLoadingGroups[loadGroup]) {
-						if(loadedBgm[rp.reference] != null) {
-							loadedBgm[rp.reference].Dispose();
+						if(loadedBgm.ContainsKey(rp.reference)) {
+							if(loadedBgm[rp.reference] != null)
+								loadedBgm[rp.reference].Dispose();
 							loadedBgm[rp.reference]=null;
 							loadedBgm.Remove(rp.reference);
 						}
@@ -549,8 +554,9 @@ namespace RalveBex.Framework {
 			if(loadedSfx != null) {
 				if(sfxLoadingGroups[loadGroup] != null) {
 					foreach(ResourcePair rp in sfxLoadingGroups[loadGroup]) {
-						if(loadedSfx[rp.reference] != null) {
-						  	loadedSfx[rp.reference].Dispose();
+						if(loadedSfx.ContainsKey(rp.reference)) {
+							if(loadedSfx[rp.reference] != null)
+							  	loadedSfx[rp.reference].Dispose();
 							loadedSfx[rp.reference]=null;
 							loadedSfx.Remove(rp.reference);
 						}

@@ -680,8 +680,9 @@ namespace RalveBex.Harmony
 					// Switch High/Low mood toggle order is a UiMonster mood toggles from UNHAPPY -> ANGRY or vice versa.
 					// Leave monsters that have always been angry at the front.
 					if (switched == false && m2.IsNotHappy ()) {
-						m2.RemoveSprites (monsterNd);
-						m2.AddSprites (monsterNd);
+						Node layer = m2.ShouldBeInForeground () ? aboveHotelNd : monsterNd;
+						m2.RemoveSprites (layer);
+						m2.AddSprites (layer);
 						if (!angryMonsters.Contains (m2)) {
 							angryMonsters.Insert (0, m2);
 						}

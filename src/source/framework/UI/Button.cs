@@ -115,7 +115,7 @@ namespace RalveBex.Framework.UI
 				}
 				else
 				{
-					if (gesture.Type != Gesture.GestureType.Cancel)
+					if (gesture != null && gesture.Type != Gesture.GestureType.Cancel)
 						clicked = true;
 
 					if (imgPressed != null)
@@ -207,7 +207,7 @@ namespace RalveBex.Framework.UI
 			imgNormal.Color.A = alpha;
 
 			if (imgPressed != null)
-				imgPressed.Color.A = alpha;
+				imgPressed.Color.A = held ? alpha : 0.0f;
 		}
 
 		public void SetScale(float scale)
