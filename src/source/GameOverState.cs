@@ -353,8 +353,6 @@ namespace RalveBex.Harmony
 						}
 						if (addHighScore && currUnlock == unlockItemNames.Count - 2) {
 							unlockLabel.Text = "  Congratulations!\nYou got a high score!\n\n";
-						}
-						if (addHighScore && currUnlock == unlockItemNames.Count - 2) {
 							highscoreUnlock = true;
 						}
 						showUnlocks = true;
