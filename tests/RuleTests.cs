@@ -26,7 +26,7 @@ namespace MonsterHotel.Tests
 		[Fact]
 		public void AGestureIsATapAHoldOrADrag()
 		{
-			Assert.Equal(Gesture.TouchRelease, Play(0.1f, Finger(100, 100), Finger(110, 100), None()).Type);
+			Assert.Equal(Gesture.GestureType.Tap, Play(0.1f, Finger(100, 100), Finger(110, 100), None()).Type);
 			Assert.Equal(Gesture.GestureType.DragComplete, Play(0.1f, Finger(100, 100), Finger(130, 100), None()).Type);
 			Gesture hold = Play(0.3f, Finger(100, 100), Finger(100, 100));
 			Assert.Equal(Gesture.GestureType.Hold, hold.Type);

@@ -16,14 +16,8 @@ namespace RalveBex.Framework {
 			Hold,
 			Drag,
 			DragComplete,
-			HoldComplete,
-			Press = Tap,
-			Pan = Drag,
-			Cancel = Drag
+			HoldComplete
 		}
-		public const GestureType TouchBegan = GestureType.Incomplete;
-		public const GestureType TouchDrag = GestureType.Drag;
-		public const GestureType TouchRelease = GestureType.Tap;
 		private const float HOLDTIME = 0.5f; //Seconds
 	
 		public bool Expired {

@@ -451,7 +451,7 @@ namespace RalveBex.Harmony
 					}
 					gesture.UpdateGesture (dt, list);
 
-					if (gesture.Type == GestureType.Press) 
+					if (gesture.Type == GestureType.Tap) 
 					{
 						initCycle = false;
 
@@ -861,7 +861,7 @@ namespace RalveBex.Harmony
 
 
 			bool grabbedMonster = false;
-			if (gesture.Type == GestureType.Drag || gesture.Type == GestureType.Pan) 
+			if (gesture.Type == GestureType.Drag) 
 			{
 				if (draggedMonster != null)
 				{

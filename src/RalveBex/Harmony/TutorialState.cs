@@ -633,7 +633,7 @@ namespace RalveBex.Harmony
 				
 				switch (gesture.Type)
 				{
-					case (Gesture.TouchRelease):
+					case Gesture.GestureType.Tap:
 						initCycle = false;
 						HotelManager.MonsterSpawnImmunityTime -= 1;
 						
@@ -1022,7 +1022,7 @@ namespace RalveBex.Harmony
 			}
 			else
 			{
-				if (gesture.Type == Gesture.TouchRelease)
+				if (gesture.Type == Gesture.GestureType.Tap)
 				{
 					if (curTutorial.Type == Tutorial.TutorialType.TAP)
 					{
@@ -1032,7 +1032,7 @@ namespace RalveBex.Harmony
 				}
 
 				bool bDrag = false;
-				if (gesture.Type == Gesture.TouchDrag || gesture.Type == Gesture.TouchBegan)
+				if (gesture.Type == Gesture.GestureType.Drag || gesture.Type == Gesture.GestureType.Incomplete)
 				{
 					if (draggedMonster != null)
 					{

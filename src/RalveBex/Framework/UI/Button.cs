@@ -115,7 +115,7 @@ namespace RalveBex.Framework.UI
 				}
 				else
 				{
-					if (gesture != null && gesture.Type != Gesture.GestureType.Cancel)
+					if (gesture != null && gesture.Type != Gesture.GestureType.Drag)
 						clicked = true;
 
 					if (imgPressed != null)
