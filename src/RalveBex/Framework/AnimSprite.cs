@@ -35,9 +35,9 @@ namespace RalveBex.Framework {
 		}
 
 		public void InitAnim(string id, int frames, float animTimer) {
-			int[] _a = new int[frames];
-			for(int i = 0; i < frames; i++) _a[i] = i;
-			AddAnim("all", _a);
+			int[] allFrames = new int[frames];
+			for(int i = 0; i < frames; i++) allFrames[i] = i;
+			AddAnim("all", allFrames);
 
 			totalFrames = frames;
 			this.animTimerCount = animTimer;

@@ -66,7 +66,7 @@ namespace RalveBex.Framework {
 			return singleton;
 		}
 		
-		public static void addObjectToDestory(GameState gs) {
+		public static void AddObjectToDestroy(GameState gs) {
 			destructObjs.Add(gs);
 		}
 		

@@ -377,17 +377,17 @@ namespace RalveBex.Harmony
             
 
             // Succubus ///////////////////////////////////////
-            DmMonster fistTemplate = new DmMonster();
-            fistTemplate.monsterName = MH_MS_SUCCUBUS;
-            fistTemplate.angerDelay = 10.0f;
-            fistTemplate.harmonyPeriod = 20.0f;
-            fistTemplate.minHarmony = 0.002f;
-            fistTemplate.maxHarmony = 0.008f;
-            fistTemplate.imageName = "Succubus";
-            fistTemplate.minWantSwapPeriod = 3.0f;
-            fistTemplate.maxWantSwapPeriod = 12.0f;
+            DmMonster sucTemplate = new DmMonster();
+            sucTemplate.monsterName = MH_MS_SUCCUBUS;
+            sucTemplate.angerDelay = 10.0f;
+            sucTemplate.harmonyPeriod = 20.0f;
+            sucTemplate.minHarmony = 0.002f;
+            sucTemplate.maxHarmony = 0.008f;
+            sucTemplate.imageName = "Succubus";
+            sucTemplate.minWantSwapPeriod = 3.0f;
+            sucTemplate.maxWantSwapPeriod = 12.0f;
 
-            fistTemplate.roomWants = new List<string>()
+            sucTemplate.roomWants = new List<string>()
             {
                 "bedroomYes",
                 "receptionNo",
@@ -398,7 +398,7 @@ namespace RalveBex.Harmony
                 "toiletYes",
             };
 
-            fistTemplate.monsterWants = new List<string>()
+            sucTemplate.monsterWants = new List<string>()
             {
                 "vampireYes",
                 "fishosaurusYes",
@@ -407,7 +407,7 @@ namespace RalveBex.Harmony
                 "cowboyYes"
             };
 
-            fistTemplate.colourWants = new List<string>()
+            sucTemplate.colourWants = new List<string>()
             {
                 "redYes",
                 "purpleYes",
@@ -417,7 +417,7 @@ namespace RalveBex.Harmony
                 "greenNo"
             };
 
-            fistTemplate.decorWants = new List<string>()
+            sucTemplate.decorWants = new List<string>()
             {
                 "LampYes",
                 "LampNo",
@@ -427,7 +427,7 @@ namespace RalveBex.Harmony
                 "WindowNo"
             };
             
-            monsterTemplates.Add(fistTemplate.monsterName, fistTemplate);
+            monsterTemplates.Add(sucTemplate.monsterName, sucTemplate);
 
             // WereBurr ///////////////////////////////////////
             DmMonster burrTemplate = new DmMonster();

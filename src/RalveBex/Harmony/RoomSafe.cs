@@ -49,7 +49,7 @@ namespace RalveBex.Harmony
 			PopulateValidObjects();
 			
 			LoadRoomTemplates();
-			LoadBedoomTemplates();
+			LoadBedroomTemplates();
 		}
 
 		public Room GetRoom(string roomName)
@@ -161,7 +161,7 @@ namespace RalveBex.Harmony
 			roomClasses.Add(MH_RS_TOILET, typeof(ToiletRoom));
 		}
 
-		void LoadBedoomTemplates()
+		void LoadBedroomTemplates()
 		{
 			bedroomClasses.Add(typeof(BedroomSingle1Room));
 			bedroomClasses.Add(typeof(BedroomTwin1Room));

@@ -152,7 +152,7 @@ namespace RalveBex.Harmony
 			parentNd.AddChild(foreNode);
 		}
 
-		public void removeSpritesToNode(Node parentNd)
+		public void removeSpritesFromNode(Node parentNd)
 		{
 			parentNd.RemoveChild(bgNode,false);
 		}
