@@ -296,8 +296,7 @@ namespace RalveBex.Framework {
 				// Get the uri and load the sound
 				string uri = "/Application/"+group[loaded].uri+".wav";
 				if(File.Exists(uri)) {
-					Sound sfxTemp = new Sound(uri);
-					loadedSfx.Add(group[loaded].reference, sfxTemp);
+					loadedSfx.Add(group[loaded].reference, new Sound(uri));
 					if(debug)
 						Console.WriteLine("DEBUG: Loaded sound '"+uri+"' successfully.");
 				} else {

@@ -408,7 +408,7 @@ namespace RalveBex.Harmony
 
 			WantsDialog.ShowWants = true;
 
-			this.Camera2D.Center = new Vector2(Globals.GetInstance().GetHalfScreenWidth() + (float)maxLeftX, this.Camera2D.Center.Y);
+			this.Camera2D.Center = new Vector2(Globals.GetInstance().GetHalfScreenWidth() + maxLeftX, this.Camera2D.Center.Y);
 			uiNd.Position = new Vector2(Camera2D.Center.X - Globals.GetInstance().GetHalfScreenWidth(), 0);
 			loadNd.Position = uiNd.Position;
 		}
@@ -811,7 +811,7 @@ namespace RalveBex.Harmony
 				if (quitBut.IsClicked ()) 
 				{
 					SoundManager.PlaySound ("Sound.Tap");
-					Globals.GetInstance ().SetActiveState ((new MenuState ()));
+					Globals.GetInstance ().SetActiveState (new MenuState ());
 					return;
 				}
 

@@ -59,7 +59,7 @@ namespace RalveBex.Harmony
 			
 			while(curCount < total)
 			{
-				hotel.AddRoomToFloor((int)(curCount/2),  RoomSafe.GetInstance().GetBedroom());
+				hotel.AddRoomToFloor(curCount/2,  RoomSafe.GetInstance().GetBedroom());
 				curCount ++;
 			}
 
@@ -80,7 +80,7 @@ namespace RalveBex.Harmony
 				if(curSpecialCount >= maxSpecialRooms || (curCount%roomsPerFloor) == (roomsPerFloor-1))
 				{
 					// Fill rest with bedrooms.
-					hotel.AddRoomToFloor((int)((float)curCount/(float)roomsPerFloor), RoomSafe.GetInstance().GetBedroom());
+					hotel.AddRoomToFloor(curCount/roomsPerFloor, RoomSafe.GetInstance().GetBedroom());
 					curCount ++;
 				}
 				else
@@ -91,7 +91,7 @@ namespace RalveBex.Harmony
 						List<string> validRooms = RoomSafe.GetInstance().GetRoomNames(false, false);
 						if(validRooms.Count == 0)
 						{
-							hotel.AddRoomToFloor((int)((float)curCount/(float)roomsPerFloor), RoomSafe.GetInstance().GetBedroom());
+							hotel.AddRoomToFloor(curCount/roomsPerFloor, RoomSafe.GetInstance().GetBedroom());
 							curCount ++;
 						}
 						else
@@ -99,14 +99,14 @@ namespace RalveBex.Harmony
 							int rm = RalveBex.Framework.Common.Random.Next(validRooms.Count);
 							string roomName = validRooms[rm];
 							Room room = RoomSafe.GetInstance().GetRoom(roomName);
-							hotel.AddRoomToFloor((int)((float)curCount/(float)roomsPerFloor), room);
+							hotel.AddRoomToFloor(curCount/roomsPerFloor, room);
 							curCount += room.GetTilesOccupied();
 							curSpecialCount ++;
 						}
 					}
 					else
 					{
-						hotel.AddRoomToFloor((int)((float)curCount/(float)roomsPerFloor), RoomSafe.GetInstance().GetBedroom());
+						hotel.AddRoomToFloor(curCount/roomsPerFloor, RoomSafe.GetInstance().GetBedroom());
 						curCount ++;
 					}
 				}

@@ -38,19 +38,19 @@ namespace RalveBex.Harmony
 			{
 				ResourceManager.GetInstance().LoadNextTexture(loadGroup);
 
-				progressBarDest.Width = (int)(PROGRESS_WIDTH / (float)ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
+				progressBarDest.Width = (int)(PROGRESS_WIDTH / ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
 			}
 			else if (!ResourceManager.GetInstance().IsAllSongsLoaded(loadGroup))
 			{
 				ResourceManager.GetInstance().LoadNextSong(loadGroup);
 
-				progressBarDest.Width = (int)(PROGRESS_WIDTH / (float)ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
+				progressBarDest.Width = (int)(PROGRESS_WIDTH / ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
 			}
 			else if (!ResourceManager.GetInstance().IsAllSoundsLoaded(loadGroup))
 			{
 				ResourceManager.GetInstance().LoadNextSfx(loadGroup);
 
-				progressBarDest.Width = (int)(PROGRESS_WIDTH / (float)ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
+				progressBarDest.Width = (int)(PROGRESS_WIDTH / ResourceManager.GetInstance().GetTotalItemsToLoad(loadGroup) * (ResourceManager.GetInstance().GetTexturesLoaded(loadGroup) + ResourceManager.GetInstance().GetSoundsLoaded(loadGroup) + ResourceManager.GetInstance().GetMusicLoaded(loadGroup)));
 			}
 			else
 			{

@@ -164,8 +164,7 @@ namespace RalveBex.Harmony
             }
             else
             {
-                List<string> names = currWant.GetWantNames();
-                return names;
+                return currWant.GetWantNames();
             }
         }
 

@@ -60,8 +60,7 @@ namespace RalveBex.Harmony
 				Console.WriteLine("ERROR: Attempted to create room of type '"+roomName+"' which didn't exist.");
 				return null;
 			}
-			Room rm = (Room)Activator.CreateInstance(type);
-			return rm;
+			return (Room)Activator.CreateInstance(type);
 		}
 
 		public Room GetBedroom()
@@ -72,8 +71,7 @@ namespace RalveBex.Harmony
 			int i = RalveBex.Framework.Common.Random.Next(bedroomClasses.Count);
 
 			Type type = bedroomClasses[i];
-			Room rm = (Room)Activator.CreateInstance(type, wall, colour);
-			return rm;
+			return (Room)Activator.CreateInstance(type, wall, colour);
 		}
 
 		public List<string> GetRoomNames(bool includeReception, bool ignoreUnlocks)

@@ -818,8 +818,7 @@ namespace RalveBex.Harmony
 						{
 							scoreClock++;
 							monster.GenerateScore();
-							int x = monster.GetScore();	
-							string s = x.ToString ();
+							string s = monster.GetScore().ToString ();
 							for (int i = s.Length; i < 5; i++)
 							{
 								s = "0" + s;
