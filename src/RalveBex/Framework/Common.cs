@@ -17,7 +17,7 @@ namespace RalveBex.Framework {
 		}
 		public static int HalfWidth { 
 			get {
-				return (int)(960/2);
+				return Width / 2;
 			}
 		}
 		public static int Height {
@@ -27,7 +27,7 @@ namespace RalveBex.Framework {
 		}
 		public static int HalfHeight {
 			get {
-				return (int)(544/2);
+				return Height / 2;
 			}
 		}
 		
@@ -40,7 +40,7 @@ namespace RalveBex.Framework {
 				scaleY = (scaleX / GAME_DESIGNED_HEIGHT);
 			
 			
-			sc.Camera2D.SetViewFromWidthAndBottomLeft(960.0f, new Vector2(0.0f, 0.0f));
+			sc.Camera2D.SetViewFromWidthAndBottomLeft(GAME_DESIGNED_WIDTH, new Vector2(0.0f, 0.0f));
 			sc.Scale = new Vector2(1.0f, scaleY);
 		}
 		

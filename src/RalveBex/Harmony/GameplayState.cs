@@ -287,12 +287,12 @@ namespace RalveBex.Harmony
 			for (int i = 0; i < hotel.FloorWidth; i++)
 			{
 				Sprite ment = new Sprite("Floors.Base.Ment");
-				ment.X = i * 275;
-				ment.Y = 80f - (ment.TextureInfo.Texture.Height + 25);
+				ment.X = i * Hotel.RoomWidth;
+				ment.Y = Hotel.BasementHeight - (ment.TextureInfo.Texture.Height + Hotel.FloorBoardHeight);
 				hotelNd.AddChild(ment);
 			}
 
-			Vector2 pos = new Vector2(0f, 80f); // Blank Space at bottom
+			Vector2 pos = new Vector2(0f, Hotel.BasementHeight); // Blank Space at bottom
 			for (int i = 0; i < hotel.GetFloors(); i++)
 			{
 				foreach(Room r in hotel.GetRoomsOnFloor(i))
@@ -302,10 +302,10 @@ namespace RalveBex.Harmony
 					{
 						reception = rooms[0];
 					}
-					pos.X = pos.X + (275 * r.GetTilesOccupied ());
+					pos.X = pos.X + (Hotel.RoomWidth * r.GetTilesOccupied ());
 				}
 				pos.X = 0;
-				pos.Y = pos.Y + 244;
+				pos.Y = pos.Y + Hotel.FloorHeight;
 			}
 
 			foreach(UiRoom u in rooms)
@@ -1001,8 +1001,8 @@ namespace RalveBex.Harmony
 			bool targetValid = false;
 			Vector2 targetPos = draggedMonster.Position;
 
-			if (targetPos.Y <= 80)
-				targetPos.Y = 81;
+			if (targetPos.Y <= Hotel.BasementHeight)
+				targetPos.Y = Hotel.BasementHeight + 1;
 			
 			foreach(UiRoom r in rooms)
 			{

@@ -166,7 +166,7 @@ public class LeaderboardState : GameState
 			if(showStatusTimer < STATUS_FADE_IN)
 			{
 				showStatusTimer+=dt;
-				if(showStatusTimer > 0.5)
+				if(showStatusTimer > STATUS_FADE_IN)
 					showStatusTimer = STATUS_FADE_IN;
 				
 				float finalAlpha = (showStatusTimer/STATUS_FADE_IN);

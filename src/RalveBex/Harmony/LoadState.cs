@@ -12,7 +12,7 @@ namespace RalveBex.Harmony
 
 		private Vector2 progressPos = new Vector2(10, 20);
 
-		private Rectangle progressBarDest = new Rectangle(10, 20, 130, 10);
+		private Rectangle progressBarDest = new Rectangle(10, 20, PROGRESS_WIDTH, 10);
 
 		private Texture2D tex = new Texture2D("/Application/masked_images/progress_bar.dds", false);
 

@@ -137,7 +137,7 @@ namespace RalveBex.Harmony
         {
 			if (scoreClock <= 0.0f)
 			{
-				scoreClock ++;
+				scoreClock += MH_MS_SCOREDELAY;
 
 				int score = 0;
 				foreach (UiMonster m in allMonsters)

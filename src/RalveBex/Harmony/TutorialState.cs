@@ -313,15 +313,15 @@ namespace RalveBex.Harmony
 			for (i = 0; i < hotel.FloorWidth; i++)
 			{
 				s = new Sprite("Floors.Base.Ment");
-				s.X = i * 275.0f;
+				s.X = i * Hotel.RoomWidth;
 
-				s.Y = 80.0f - 
-					(s.TextureInfo.Texture.Height+25);
+				s.Y = Hotel.BasementHeight - 
+					(s.TextureInfo.Texture.Height+Hotel.FloorBoardHeight);
 
 				hotelNd.AddChild(s);
 			}
 
-			Vector2 creationPos = new Vector2(0,80.0f);
+			Vector2 creationPos = new Vector2(0,Hotel.BasementHeight);
 			
 			for (int y = 0; y < hotel.GetFloors(); y++)
 			{
@@ -333,11 +333,11 @@ namespace RalveBex.Harmony
 					{
 						reception = rooms[0];
 					}
-					creationPos.X += (r.GetTilesOccupied() * 275.0f);
+					creationPos.X += (r.GetTilesOccupied() * Hotel.RoomWidth);
 				}
 				
 				creationPos.X = 0;
-				creationPos.Y += 244.0f;
+				creationPos.Y += Hotel.FloorHeight;
 			}
 			
 			foreach(UiRoom r in rooms)
@@ -816,7 +816,7 @@ namespace RalveBex.Harmony
 						}
 						if (scoreClock <= 0)
 						{
-							scoreClock++;
+							scoreClock += MH_MS_SCOREDELAY;
 							monster.GenerateScore();
 							string s = monster.GetScore().ToString ();
 							for (int i = s.Length; i < 5; i++)
@@ -1211,9 +1211,9 @@ namespace RalveBex.Harmony
 			
 			Vector2 pos = draggedMonster.Position;
 			
-			if (pos.Y <= 80.0f)
+			if (pos.Y <= Hotel.BasementHeight)
 			{
-				pos.Y = 81.0f;
+				pos.Y = Hotel.BasementHeight + 1;
 			}
 			
 			foreach (UiRoom r in rooms)
