@@ -40,11 +40,11 @@ namespace RalveBex.Harmony {
 		//NOTE: Init must call UISystem.Initialize() to set up the UI
 		public static void Initialize() {	
 			// Set up the graphics system
-			uint width = 500;
-			uint height = 400;
+			uint spritesCapacity = 500;
+			uint drawHelpersCapacity = 400;
 
 			// Initialize 'Director' singleton (only once per application). The Director class manages all 2D framework resources.
-			Director.Initialize(width, height, Globals.GetInstance().GetCanvas());
+			Director.Initialize(spritesCapacity, drawHelpersCapacity, Globals.GetInstance().GetCanvas());
 
 			// Set the color the frame buffer gets cleared to every frame.
 			Director.Instance.GL.Context.SetClearColor(Colors.Black);
