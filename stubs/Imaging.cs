@@ -13,13 +13,17 @@ namespace Sce.PlayStation.Core.Imaging
 		Rgba
 	}
 
-	public class Font
+	public class Font : System.IDisposable
 	{
 		public int Size { get; private set; }
 
 		public Font(string filename, int size, FontStyle style)
 		{
 			Size = size;
+		}
+
+		public void Dispose()
+		{
 		}
 	}
 

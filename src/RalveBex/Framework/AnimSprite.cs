@@ -37,12 +37,13 @@ namespace RalveBex.Framework {
 		public void InitAnim(string id, int frames, float animTimer) {
 			int[] allFrames = new int[frames];
 			for(int i = 0; i < frames; i++) allFrames[i] = i;
-			AddAnim("all", allFrames);
+			animations[id] = allFrames;
+			animRow[id] = 0;
 
 			totalFrames = frames;
 			this.animTimerCount = animTimer;
 
-			SetAnim("all");
+			SetAnim(id);
 		}
 		
 		public void SetAnimImg(string id, int frames, bool keepFrame) {

@@ -57,7 +57,7 @@ namespace RalveBex.Framework {
 		}
 
 		internal static double AngleBetweenInDegrees(Vector2 startPos, Vector2 endPos) {
-			return Common.AngleBetween(startPos, endPos) * (180.0f/3.14f);
+			return Common.AngleBetween(startPos, endPos) * (180.0/Math.PI);
 		}
 
 		internal static double NormaliseAngle(double angle) {
@@ -69,7 +69,7 @@ namespace RalveBex.Framework {
 		}
 		
 		internal static double ToRadians(double angle) {
-			return angle * (3.14f / 180f);
+			return angle * (Math.PI / 180.0);
 		}
 
 		internal static float DistanceBetweenPoints(Vector2 posA, Vector2 posB) {

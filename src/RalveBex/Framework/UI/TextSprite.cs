@@ -124,6 +124,8 @@ namespace RalveBex.Framework.UI
 
 		private void UpdateFont()
 		{		
+			if (font != null)
+				font.Dispose();
 			if (useKomika)
 				font = new Font("/Application/Resources/Fonts/KomikaTitle.ttf", fontSize, FontStyle.Regular);
 			else if (useInstruction)
