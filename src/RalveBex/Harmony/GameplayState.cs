@@ -488,7 +488,7 @@ namespace RalveBex.Harmony
 						hotelSignOn.Color.A = 1;
 						hotelSignOff.Color.A = 0;
 					}
-					else if (hotelSignTimer < 0) 
+					else if (hotelSignTimer < 0 && hotelSignOff.Color.A == 0) 
 					{
 						hotelSignOn.Color.A = 0;
 						hotelSignOff.Color.A = 1;

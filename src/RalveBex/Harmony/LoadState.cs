@@ -58,6 +58,8 @@ namespace RalveBex.Harmony
 
 				StatsManager.Instance.LoadLeaderboards();
 
+				tex.Dispose();
+
 				Globals.GetInstance().SetActiveState(new MenuState());
 			}
 		}

@@ -60,7 +60,7 @@ namespace RalveBex.Harmony
                     nextWantCountdown -= dt;
                     if (nextWantCountdown <= 0.0f)
                     {
-                        System.Random r = new System.Random();
+                        System.Random r = Common.Random;
                         float period = r.Next((int)monsterData.minWantSwapPeriod, (int)monsterData.maxWantSwapPeriod + 1);
                         nextWantCountdown += period;
 

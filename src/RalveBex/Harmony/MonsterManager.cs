@@ -184,6 +184,7 @@ namespace RalveBex.Harmony
                         {
                             allSpawnedMonsters.Add(m.GetMonsterType());
                         }
+                        break; // only the first, handed out below, is in the hotel
                     }
                 }
 

@@ -127,6 +127,7 @@ namespace RalveBex.Harmony
 		{
 			int curXP = this.XP;
 			int nextRankXP = GetXPForNextRank(GetRank());
+			if(nextRankXP < 0) { return -1; }
 			return nextRankXP - curXP;
 		}
 		

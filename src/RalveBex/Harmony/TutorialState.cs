@@ -663,7 +663,7 @@ namespace RalveBex.Harmony
 						hotelSignOn.Color.A = 1;
 						hotelSignOff.Color.A = 0;
 					}
-					else if (hotelSignTimer < 0)
+					else if (hotelSignTimer < 0 && hotelSignOff.Color.A == 0)
 					{
 						hotelSignOn.Color.A = 0;
 						hotelSignOff.Color.A = 1;
@@ -708,6 +708,7 @@ namespace RalveBex.Harmony
 						else
 						{
 							SoundManager.StopAll();
+							tex.Dispose();
 							Globals.GetInstance().SetActiveState(new GameOverState());
 							return;
 						}
@@ -842,6 +843,7 @@ namespace RalveBex.Harmony
 					else
 					{
 						SoundManager.StopAll();
+						tex.Dispose();
 						Globals.GetInstance().SetActiveState(new MenuState());
 						return;
 					}
@@ -997,6 +999,7 @@ namespace RalveBex.Harmony
 				if (quitBut.IsClicked())
 				{
 					SoundManager.PlaySound("Sound.Tap");
+					tex.Dispose();
 					Globals.GetInstance().SetActiveState(new MenuState());
 					return;
 				}
